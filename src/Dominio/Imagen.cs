@@ -1,0 +1,7 @@
+namespace Dominio
+{
+    public class Imagen
+    {
+        public string Link { get; set; }
+    }
+}
