@@ -152,9 +152,7 @@ namespace Negocio
                     usuario.Apellido = conexionDB.Lector["_Surname"].ToString();
                     usuario.Email = conexionDB.Lector["_Mail"].ToString();
                     usuario.Imagen = conexionDB.Lector["_Picture"].ToString();
-                    // Estado is set true even for deactivated rows, so callers cannot tell active
-                    // from inactive accounts from this list.
-                    usuario.Estado = true;
+                    usuario.Estado = (bool)conexionDB.Lector["_State"];
 
                     lista.Add(usuario);
                 }
