@@ -12,8 +12,7 @@ namespace Negocio
     {
         ConexionDB conexionDB = new ConexionDB();
         /// <summary>
-        /// This list is a field, so each call to ListarActivasPorEspecie on the same instance
-        /// appends to results already gathered.
+        /// Each call to ListarActivasPorEspecie fills a new list here.
         /// </summary>
         List<Vacuna_Mascota> ListaVacunas = new List<Vacuna_Mascota>();
 
@@ -26,6 +25,7 @@ namespace Negocio
         {
             try
             {
+                ListaVacunas = new List<Vacuna_Mascota>();
                 // The species ID is numeric, so it is concatenated without quotes or escaping.
                 string query = "select * from Pet_Vaccines where _State = 1 and _ID_Pet_Type = " + especie.ID.ToString();
                 conexionDB.EjecutarConsulta(query);
