@@ -180,9 +180,12 @@ namespace Negocio
             }
             catch
             {
-                // A failure part-way leaves the earlier inserts in place; there is no transaction
-                // and no finally, so the connection may remain open.
+                // A failure part-way leaves the earlier inserts in place; there is no transaction.
                 return false;
+            }
+            finally
+            {
+                conexionDB.CerrarConexion();
             }
         }
 
