@@ -23,6 +23,7 @@ namespace Negocio
         {
             try
             {
+                ListaProvincias = new List<Provincia>();
                 string consulta = "select * from Provinces_List order by _Province_Description asc";
                 conexionDB.EjecutarConsulta(consulta);
 
@@ -55,6 +56,7 @@ namespace Negocio
         {
             try
             {
+                ListaMunicipios = new List<Municipio>();
                 string consulta = "select * from Municipalities_List order by _Municipality_Description asc";
                 conexionDB.EjecutarConsulta(consulta);
 
@@ -93,6 +95,7 @@ namespace Negocio
         {
             try
             {
+                ListaLocalidades = new List<Localidad>();
                 string consulta = "select * from Localities_List order by _Locality_Description asc";
                 conexionDB.EjecutarConsulta(consulta);
 
@@ -135,6 +138,7 @@ namespace Negocio
         {
             try
             {
+                ListaMunicipios = new List<Municipio>();
                 string consulta = "select * from Municipalities_List where _Province_ID = " + provincia.ID + " order by _Municipality_Description asc";
                 conexionDB.EjecutarConsulta(consulta);
 
@@ -171,6 +175,7 @@ namespace Negocio
         {
             try
             {
+                ListaLocalidades = new List<Localidad>();
                 string consulta = "select * from Localities_List where _Municipality_ID = " + municipio.ID + " order by _Locality_Description asc";
                 conexionDB.EjecutarConsulta(consulta);
 
