@@ -127,12 +127,13 @@ namespace Negocio
             // HttpContext.Current.
             ObtenerMailDestino();
 
-            this.armarCorreo(mailDestino, asunto, cuerpo);
-            // Forces HTML even after MailBodyIsHtml(false).
-            email.IsBodyHtml = true;
-
             try
             {
+                // Inside the try, so an empty destination gives false instead of throwing.
+                this.armarCorreo(mailDestino, asunto, cuerpo);
+                // Forces HTML even after MailBodyIsHtml(false).
+                email.IsBodyHtml = true;
+
                 foreach (var adjunto in listaAdjuntos)
                 {
                     // Disposing the message in finally also disposes these attachments, so they
