@@ -177,21 +177,20 @@ namespace SqlServerStub
                 if (largo == 1) return (long)lector.ReadByte();
                 return largo == 4 ? lector.ReadInt32() : lector.ReadInt64();
             }
-            if (tipo != 0xE7 && tipo != 0xA7)
+            if (tipo != 0xE7)
                 throw new NotSupportedException("Parameter type 0x" + tipo.ToString("X2"));
-            Encoding codificacion = tipo == 0xE7 ? Encoding.Unicode : Encoding.Latin1;
             ushort maximo = lector.ReadUInt16();
             lector.ReadBytes(5);
             if (maximo != 0xFFFF)
             {
                 ushort largo = lector.ReadUInt16();
-                return largo == 0xFFFF ? null : codificacion.GetString(lector.ReadBytes(largo));
+                return largo == 0xFFFF ? null : Encoding.Unicode.GetString(lector.ReadBytes(largo));
             }
             if (lector.ReadUInt64() == ulong.MaxValue) return null;
             var texto = new MemoryStream();
             for (uint parte; (parte = lector.ReadUInt32()) > 0; )
                 texto.Write(lector.ReadBytes((int)parte));
-            return codificacion.GetString(texto.ToArray());
+            return Encoding.Unicode.GetString(texto.ToArray());
         }
 
         // Runs each statement of the batch, with a done token for each; stops at the first error.
