@@ -70,9 +70,7 @@ namespace SqlServerStub
                         else if (tipo == 0x10)
                         {
                             Login(respuesta, mensaje);
-                            respuesta.Enviar(red, tamanoPaquete);
                             tamanoPaquete = BitConverter.ToInt32(mensaje, 8);
-                            continue;
                         }
                         else if (tipo == 0x01)
                         {
