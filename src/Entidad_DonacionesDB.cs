@@ -54,17 +54,14 @@ namespace Negocio
             }
             catch (Exception ex)
             {
-                // Any failure is discarded here, and the entity is returned with the ID it had on
-                // entry.
-                ex.ToString();  // Solo para depuración
+                throw ex;
             }
             return entidad;
         }
 
 
         /// <summary>
-        /// Sets only _Image for entidad.ID, so it belongs after Agregar has filled the ID. Failures
-        /// are discarded.
+        /// Sets only _Image for entidad.ID, so it belongs after Agregar has filled the ID.
         /// </summary>
         public void AgregarImagen(Entidad_Donaciones entidad)
         {
@@ -89,7 +86,7 @@ namespace Negocio
             }
             catch (Exception ex)
             {
-                ex.ToString();  // Solo para depuración
+                throw ex;
             }
         }
 

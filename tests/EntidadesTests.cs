@@ -46,6 +46,12 @@ namespace Negocio.Tests
         }
 
         [Fact]
+        public void RegistrarSinNombreFallaEnVezDeDevolverlaComoGuardada()
+        {
+            Assert.ThrowsAny<Exception>(() => Registrar(null, "666", "", "", ""));
+        }
+
+        [Fact]
         public void SinContactosElLinkEsNumeralYConUnoSoloEsEse()
         {
             var sinContactos = Buscar(Registrar("Sin contactos", "", "", "", "").ID);
