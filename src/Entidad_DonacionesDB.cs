@@ -151,21 +151,17 @@ namespace Negocio
          //BAJA LOGICA CAMBIA EL ESTADO DE LA ENTIDAD LUEGO DE UNA BAJA
         public bool BajaLogica(Entidad_Donaciones entidad)
         {
-            bool state = false;
-
             try
             {
                 // The _State = 1 condition makes a repeat call change nothing, and the method
                 // still returns true.
                 string consulta = "update Entities set _State = 0 where _State = 1 and _ID = @_ID";
                 conexionDB.EjecutarConsulta(consulta, new SqlParameter("@_ID", entidad.ID));
-                state = true;
-                return state;
+                return true;
             }
             catch
             {
-                state = false;
-                return state;
+                return false;
             }
             finally
             {

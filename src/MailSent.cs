@@ -100,18 +100,14 @@ namespace Negocio
         /// </summary>
         public Boolean enviarEmail()
         {
-            Boolean valor;
-
             try
             {
                 server.Send(email);
-                valor = true;
-                return valor;
+                return true;
             }
             catch
             {
-                valor = false;
-                return valor;
+                return false;
             }
             finally
             {
