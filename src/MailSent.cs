@@ -169,7 +169,7 @@ namespace Negocio
 
             email.From = new MailAddress(config.Smtp.From, config.Smtp.Network.UserName, System.Text.Encoding.UTF8);
 
-            return config.Smtp.From.ToString();
+            return config.Smtp.From;
 
         }
 
