@@ -42,9 +42,9 @@ namespace Negocio
                 server.Port = config.Smtp.Network.Port;
                 server.Host = config.Smtp.Network.Host; //para exchange puede ser mail.midominio.com o smtp-mail.outlook.com
             }
-            catch (Exception error1)
+            catch (Exception error)
             {
-                error1.Message.ToString();
+                error.Message.ToString();
             }
 
         }
@@ -66,9 +66,9 @@ namespace Negocio
                 server.Port = config.Smtp.Network.Port;
                 server.Host = config.Smtp.Network.Host; //para exchange puede ser mail.midominio.com o smtp-mail.outlook.com
             }
-            catch (Exception error1)
+            catch (Exception error)
             {
-                error1.Message.ToString();
+                error.Message.ToString();
             }
         }
 

@@ -173,7 +173,7 @@ namespace Negocio
         {
             try
             {
-                Usuario usuario1 = new Usuario();
+                Usuario encontrado = new Usuario();
 
                 // Loads the whole table and filters in memory; if several rows shared an ID, the
                 // last one read would win.
@@ -181,13 +181,13 @@ namespace Negocio
                 {
                     if (usuario.ID == user.ID)
                     {
-                        usuario1 = user;
+                        encontrado = user;
                     }
                 }
 
                 // When nothing matches, an empty Usuario is returned instead of null, so callers
                 // must check its ID.
-                return usuario1;
+                return encontrado;
             }
             catch (Exception ex)
             {
